@@ -321,7 +321,7 @@ public class KartPlayerControl : MonoBehaviour
 			}
 			original = (GameObject)Resources.Load("Prefab/effectWind");
 			transform = (Transform)UnityEngine.Object.Instantiate(original.transform, base.transform.position + base.transform.forward * 5f, base.transform.rotation);
-			if (Physics.Raycast(position, Vector3.forward, out hitInfo, 10f))
+			if (Physics.Raycast(base.transform.position, base.transform.forward, out hitInfo, 10f))
 			{
 				rigidbody.velocity = 20f * base.transform.forward;
 			}
