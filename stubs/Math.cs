@@ -68,14 +68,9 @@ namespace UnityEngine
 		/// <summary>
 		/// Degrees about z first, then x, then y, as Unity turns them.
 		/// </summary>
-		public static Quaternion Euler(Vector3 euler)
-		{
-			return Axis(Vector3.up, euler.y) * Axis(new Vector3(1f, 0f, 0f), euler.x) * Axis(Vector3.forward, euler.z);
-		}
-
 		public static Quaternion Euler(float x, float y, float z)
 		{
-			return Euler(new Vector3(x, y, z));
+			return Axis(Vector3.up, y) * Axis(new Vector3(1f, 0f, 0f), x) * Axis(Vector3.forward, z);
 		}
 
 		private static Quaternion Axis(Vector3 axis, float degrees)

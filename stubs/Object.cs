@@ -14,14 +14,14 @@ namespace UnityEngine
 		public virtual string name { get; set; }
 
 		/// <summary>
-		/// Copies the GameObject with its children and components, and returns the same kind as the original.
+		/// Copies the component's GameObject with its children and components, and returns the copy's component of that kind.
 		/// </summary>
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			GameObject copy = Copy(original as GameObject ?? ((Component)original).gameObject, null);
+			GameObject copy = Copy(((Component)original).gameObject, null);
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
-			return original is GameObject ? copy : copy.GetComponent(original.GetType());
+			return copy.GetComponent(original.GetType());
 		}
 
 		private static GameObject Copy(GameObject source, Transform parent)
@@ -198,7 +198,7 @@ namespace UnityEngine
 		public Vector3 eulerAngles
 		{
 			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
+			set { rotation = Quaternion.Euler(value.x, value.y, value.z); }
 		}
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
@@ -211,7 +211,7 @@ namespace UnityEngine
 
 		public void Rotate(Vector3 eulers)
 		{
-			localRotation = localRotation * Quaternion.Euler(eulers);
+			localRotation = localRotation * Quaternion.Euler(eulers.x, eulers.y, eulers.z);
 		}
 	}
 
