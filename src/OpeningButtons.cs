@@ -32,7 +32,7 @@ public class OpeningButtons : MonoBehaviour{
 		int i = 0;
 		Touch[] touches = Input.touches;
 		int length = touches.Length;
-		// Every touch overwrites touchID, so with several fingers only the last touch decides it,
+		// A touch that misses lets go of the button only when it is the finger that pressed it,
 		// while mouseBol stays true if any touch hit.
 		while (i < length){
 			Touch touch = touches[i];
@@ -43,10 +43,10 @@ public class OpeningButtons : MonoBehaviour{
 				if(hit.transform == transform){
 					this.touchID = touch.fingerId;
 					mouseBol = true;
-				}else{
+				}else if(touch.fingerId == this.touchID){
 					this.touchID = -1;
 				}
-			}else{
+			}else if(touch.fingerId == this.touchID){
 				this.touchID = -1;
 			}
 			i = i+1;
