@@ -10,22 +10,16 @@ public class EffectExplosion : MonoBehaviour{
 	public virtual void Update () {
 		float x = transform.localScale.x+0.400f;
 		Vector3 localScale = transform.localScale;
-		float localScale1 = x;
-		localScale.x = localScale1;
-		Vector3 scale = localScale;
-		transform.localScale = scale;
+		localScale.x = x;
+		transform.localScale = localScale;
 		float y = transform.localScale.y+0.400f;
 		Vector3 localScale2 = transform.localScale;
-		float localScale3 = y;
-		localScale2.y = localScale3;
-		Vector3 scale1 = localScale2;
-		transform.localScale = scale1;
+		localScale2.y = y;
+		transform.localScale = localScale2;
 		float z = transform.localScale.z+0.400f;
-		Vector3 localScale4 = transform.localScale;
-		float localScale5 = z;
-		localScale4.z = localScale5;
-		Vector3 scale2 = localScale4;
-		transform.localScale = scale2;
+		Vector3 localScale3 = transform.localScale;
+		localScale3.z = z;
+		transform.localScale = localScale3;
 		Destroy(this.gameObject, 0.400f);
 	}
 	/// <summary>

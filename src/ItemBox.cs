@@ -12,10 +12,8 @@ public class ItemBox : MonoBehaviour{
 		// spinning 50 degrees per second.
 		float y = (Mathf.Sin(Time.time*2)*0.4f);
 		Vector3 localPosition = box.localPosition;
-		float localPosition1 = y;
-		localPosition.y = localPosition1;
-		Vector3 position = localPosition;
-		box.localPosition = position;
+		localPosition.y = y;
+		box.localPosition = localPosition;
 		box.Rotate(Vector3.up*Time.deltaTime*50);
 		
 		// Respawn once more than 80 frames have passed since pickup; the disabled collider doubles

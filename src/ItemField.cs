@@ -9,25 +9,21 @@ public class ItemField : MonoBehaviour{
 	public virtual void FixedUpdate () {
 		float x = target.transform.position.x;
 		Vector3 position = transform.position;
-		float position1 = x;
-		position.x = position1;
+		position.x = x;
 		transform.position = position;
 		float y = target.transform.position.y+0.72f;
 		Vector3 position2 = transform.position;
-		float position3 = y;
-		position2.y = position3;
+		position2.y = y;
 		transform.position = position2;
 		float z = target.transform.position.z;
-		Vector3 position4 = transform.position;
-		float position5 = z;
-		position4.z = position5;
-		transform.position = position4;
+		Vector3 position3 = transform.position;
+		position3.z = z;
+		transform.position = position3;
 		// Writes the raw quaternion y component, not an angle, wrapped with % 1 so it stays below
 		// 1 in magnitude; the result is not a normalized rotation.
 		float y1 = (target.transform.rotation.y+Time.frameCount*0.02f)%1;
 		Quaternion rotation = transform.rotation;
-		float rotation1 = y1;
-		rotation.y = rotation1;
+		rotation.y = y1;
 		transform.rotation = rotation;
 	}
 	/// <summary>

@@ -57,13 +57,11 @@ public class OpeningButtons : MonoBehaviour{
 			// the raw quaternion y.
 			float z = this.getClose(transform.position.z, posOri.z+1.2f, 0.3f);
 			Vector3 position = transform.position;
-			float position1 = z;
-			position.z = position1;
+			position.z = z;
 			transform.position = position;
 			float y = this.getClose(transform.rotation.y, angOri.y-0.2f, 0.3f);
 			Quaternion rotation = transform.rotation;
-			float rotation1 = y;
-			rotation.y = rotation1;
+			rotation.y = y;
 			transform.rotation = rotation;
 		}else{
 			if(!(touchID == -1)){
@@ -72,13 +70,11 @@ public class OpeningButtons : MonoBehaviour{
 			}
 			float z1 = this.getClose(transform.position.z, posOri.z, 0.3f);
 			Vector3 position2 = transform.position;
-			float position3 = z1;
-			position2.z = position3;
+			position2.z = z1;
 			transform.position = position2;
 			float y1 = this.getClose(transform.rotation.y, angOri.y, 0.3f);
 			Quaternion rotation2 = transform.rotation;
-			float rotation3 = y1;
-			rotation2.y = rotation3;
+			rotation2.y = y1;
 			transform.rotation = rotation2;
 		}
 	}

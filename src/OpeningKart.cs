@@ -26,8 +26,7 @@ public class OpeningKart : MonoBehaviour{
 		// 0.016-unit shake.
 		float y = Mathf.Sin(Time.time*32)*0.016f;
 		Vector3 position = body.position;
-		float position1 = y;
-		position.y = position1;
+		position.y = y;
 		body.position = position;
 	}
 }
