@@ -40,7 +40,7 @@ public class EasyShadow : MonoBehaviour
 		{
 			shadow.renderer.enabled = true;
 			shadow.position = new Vector3(0f, -hitInfo.distance, 0f) + base.transform.position;
-			shadow.transform.rotation = Quaternion.identity;
+			shadow.rotation = Quaternion.identity;
 		}
 		else
 		{

@@ -31,7 +31,7 @@ public class EffectExplosion : MonoBehaviour{
 			Destroy(other.gameObject);
 		}
 		if(other.transform.parent!=null){
-			KartPlayerControl kart= (KartPlayerControl)((Transform)other.transform.parent).GetComponent("KartPlayerControl");
+			KartPlayerControl kart= (KartPlayerControl)other.transform.parent.GetComponent("KartPlayerControl");
 			if(kart!=null){
 				print("hit");
 				Vector3 direction= kart.transform.position-transform.position;

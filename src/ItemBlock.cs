@@ -8,7 +8,7 @@ public class ItemBlock : MonoBehaviour{
 	/// </summary>
 	public virtual void OnTriggerEnter (Collider other) {
 		if(!other.transform.parent)return;
-		KartPlayerControl kart = (KartPlayerControl)((Transform)other.transform.parent).GetComponent("KartPlayerControl");
+		KartPlayerControl kart = (KartPlayerControl)other.transform.parent.GetComponent("KartPlayerControl");
 		if(kart!=null){
 			kart.hp = kart.hp-1;
 			kart.doStun();

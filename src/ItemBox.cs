@@ -22,10 +22,10 @@ public class ItemBox : MonoBehaviour{
 			this.collider.enabled = true;
 			int i = 0;
 			Component[] componentsInChildren = this.GetComponentsInChildren(typeof(Transform));
-			int length = ((System.Array)componentsInChildren).Length;
+			int length = componentsInChildren.Length;
 			while (i < length){
 				if(componentsInChildren[i].gameObject.GetComponent(typeof(Renderer))){
-					((Renderer)((Transform)componentsInChildren[i]).gameObject.GetComponent(typeof(Renderer))).enabled = true;
+					((Renderer)componentsInChildren[i].gameObject.GetComponent(typeof(Renderer))).enabled = true;
 				}
 				i = i+1;
 			}
@@ -37,15 +37,15 @@ public class ItemBox : MonoBehaviour{
 	/// </summary>
 	public virtual void OnTriggerEnter (Collider other) {
 		if(!other.transform.parent)return;
-		KartPlayerControl kart = (KartPlayerControl)((Transform)other.transform.parent).GetComponent("KartPlayerControl");
+		KartPlayerControl kart = (KartPlayerControl)other.transform.parent.GetComponent("KartPlayerControl");
 		if(kart!=null){
 			kart.newItem();
 			int i = 0;
 			Component[] componentsInChildren = this.GetComponentsInChildren(typeof(Transform));
-			int length = ((System.Array)componentsInChildren).Length;
+			int length = componentsInChildren.Length;
 			while (i < length) {
 				if(componentsInChildren[i].gameObject.GetComponent(typeof(Renderer))){
-					((Renderer)((Transform)componentsInChildren[i]).gameObject.GetComponent(typeof(Renderer))).enabled = false;
+					((Renderer)componentsInChildren[i].gameObject.GetComponent(typeof(Renderer))).enabled = false;
 				}
 				i = i+1;
 			}

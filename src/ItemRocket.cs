@@ -11,10 +11,8 @@ public class ItemRocket : MonoBehaviour{
 	public virtual void Update () {
 		frame+=1;
 		if(!(frame <= 160)){
-			GameObject explosionPrefab= null;
-			Transform explosion= null;
-			explosionPrefab = ((GameObject)(Resources.Load("Prefab/effectExplosion")));
-			explosion = ((Transform)(Instantiate(explosionPrefab.transform, transform.position, Quaternion.identity)));
+			GameObject explosionPrefab= (GameObject)Resources.Load("Prefab/effectExplosion");
+			Instantiate(explosionPrefab.transform, transform.position, Quaternion.identity);
 			Destroy(this.gameObject);
 		}
 	}

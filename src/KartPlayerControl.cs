@@ -115,11 +115,11 @@ public class KartPlayerControl : MonoBehaviour
 			{
 				// Volume moves 10% of the remaining gap per frame, so from 0 it goes 0.1, 0.19,
 				// 0.271.
-				audio.volume = (float)getClose(audio.volume, 1.0, 0.1000000014901161);
+				audio.volume = (float)getClose(audio.volume, 1.0, 0.1f);
 			}
 			else
 			{
-				audio.volume = (float)getClose(audio.volume, 0.0, 0.1000000014901161);
+				audio.volume = (float)getClose(audio.volume, 0.0, 0.1f);
 			}
 			// running is rebuilt every frame from held keys and touches.
 			running = false;
@@ -158,7 +158,7 @@ public class KartPlayerControl : MonoBehaviour
 				{
 					while (true)
 					{
-						items[num] = (int)Mathf.Floor(UnityEngine.Random.Range(1, 5));
+						items[num] = UnityEngine.Random.Range(1, 5);
 						if (items[num] != 3)
 						{
 							break;
@@ -194,7 +194,7 @@ public class KartPlayerControl : MonoBehaviour
 				while (num2 < items.Length)
 				{
 					// Rolling slots cannot be touched, and an item fires only when the touch ends.
-					if (new Rect((Rect)itemsRect[num2]).Contains(val) && items[num2] >= 0)
+					if (((Rect)itemsRect[num2]).Contains(val) && items[num2] >= 0)
 					{
 						itemsIsTouched[num2] = true;
 						if (touch.phase == TouchPhase.Ended)

@@ -15,8 +15,8 @@ public class OpeningKart : MonoBehaviour{
 	public virtual void Update () {
 		double distance = Vector3.Distance(lastPos, transform.position);
 		int index = 0;
-		while (index < ((System.Array)tires).Length){
-			((Transform)tires[index]).Rotate(new Vector3((float)(distance*200), ((float)0), ((float)0)));
+		while (index < tires.Length){
+			tires[index].Rotate(new Vector3((float)(distance*200), 0f, 0f));
 			index+=1;
 		}
 		lastPos.x = transform.position.x;

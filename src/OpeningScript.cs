@@ -8,12 +8,12 @@ public class OpeningScript : MonoBehaviour{
 	/// </summary>
 	public double mode;
 	public virtual void Update () {
-		if(mode == 1 && ((System.Array)Input.touches).Length>0){
+		if(mode == 1 && Input.touches.Length>0){
 			mode = 2;
 			animation.Play("opening2");
 		}
 		if(mode >= 4){
-			music.audio.volume = getClose(music.audio.volume, ((float)0), 0.04f);
+			music.audio.volume = getClose(music.audio.volume, 0f, 0.04f);
 		}
 	}
 	/// <summary>
