@@ -3,7 +3,7 @@ using UnityEngine;
 [System.Serializable]
 public class ItemBox : MonoBehaviour{
 	private Transform box;
-	private double time;
+	private double takenFrame;
 	public virtual void Start () {
 		box = this.gameObject.transform.Find ("box");
 	}
@@ -18,7 +18,7 @@ public class ItemBox : MonoBehaviour{
 		
 		// Respawn once more than 80 frames have passed since pickup; the disabled collider doubles
 		// as the "taken" flag, so it must be re-enabled here.
-		if(!this.collider.enabled && !(Time.frameCount-time <= 80)){
+		if(!this.collider.enabled && !(Time.frameCount-takenFrame <= 80)){
 			this.collider.enabled = true;
 			int i = 0;
 			Component[] componentsInChildren = this.GetComponentsInChildren(typeof(Transform));
@@ -49,10 +49,10 @@ public class ItemBox : MonoBehaviour{
 				}
 				i = i+1;
 			}
-			// Disabling the trigger stops repeat pickups until the respawn in Update, and time
+			// Disabling the trigger stops repeat pickups until the respawn in Update, and takenFrame
 			// records the frame the countdown starts from.
 			this.collider.enabled = false;
-			time = Time.frameCount;
+			takenFrame = Time.frameCount;
 		}
 	}
 }

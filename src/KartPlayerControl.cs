@@ -148,38 +148,38 @@ public class KartPlayerControl : MonoBehaviour
 			}
 			isUpTouched = false;
 			isDownTouched = false;
-			int num = 0;
-			while (num < items.Length)
+			int slot = 0;
+			while (slot < items.Length)
 			{
-				itemsIsTouched[num] = false;
+				itemsIsTouched[slot] = false;
 				// A refill ends 60 frames after newItem. The roll gives 1 to 4 and repeats on 3,
 				// so refills never yield a block.
-				if (items[num] < 0 && Time.frameCount + items[num] > 60)
+				if (items[slot] < 0 && Time.frameCount + items[slot] > 60)
 				{
 					while (true)
 					{
-						items[num] = UnityEngine.Random.Range(1, 5);
-						if (items[num] != 3)
+						items[slot] = UnityEngine.Random.Range(1, 5);
+						if (items[slot] != 3)
 						{
 							break;
 						}
 					}
 				}
-				num++;
+				slot++;
 			}
 			Touch[] touches = Input.touches;
 			for (int i = 0; i < touches.Length; i++)
 			{
 				Touch touch = touches[i];
 				// Touch y counts up from the bottom, but GUI y counts down from the top.
-				Vector2 val = new Vector2(touch.position.x, (float)(sh - touch.position.y));
-				if (upBtn.Contains(val))
+				Vector2 point = new Vector2(touch.position.x, (float)(sh - touch.position.y));
+				if (upBtn.Contains(point))
 				{
 					core.accelerate();
 					running = true;
 					isUpTouched = true;
 				}
-				if (downBtn.Contains(val))
+				if (downBtn.Contains(point))
 				{
 					core.decelerate();
 					running = true;
@@ -190,19 +190,19 @@ public class KartPlayerControl : MonoBehaviour
 				{
 					continue;
 				}
-				int num2 = 0;
-				while (num2 < items.Length)
+				int j = 0;
+				while (j < items.Length)
 				{
 					// Rolling slots cannot be touched, and an item fires only when the touch ends.
-					if (((Rect)itemsRect[num2]).Contains(val) && items[num2] >= 0)
+					if (((Rect)itemsRect[j]).Contains(point) && items[j] >= 0)
 					{
-						itemsIsTouched[num2] = true;
+						itemsIsTouched[j] = true;
 						if (touch.phase == TouchPhase.Ended)
 						{
-							use(num2);
+							use(j);
 						}
 					}
-					num2++;
+					j++;
 				}
 			}
 			if (!(cooldown <= 0.0))
@@ -236,7 +236,7 @@ public class KartPlayerControl : MonoBehaviour
 		activated = false;
 		isGameOver = Time.frameCount;
 		running = false;
-		GameObject gameObject = GameObject.Find("CameraObject");
+		GameObject cameraObject = GameObject.Find("CameraObject");
 	}
 
 	public virtual void doStun()
@@ -249,53 +249,53 @@ public class KartPlayerControl : MonoBehaviour
 	/// </summary>
 	public virtual void newItem()
 	{
-		int num = items.Length - 1;
-		while (num >= 0)
+		int slot = items.Length - 1;
+		while (slot >= 0)
 		{
-			if (num > 0)
+			if (slot > 0)
 			{
-				items[num] = items[num - 1];
+				items[slot] = items[slot - 1];
 			}
 			else
 			{
-				items[num] = 0 - Time.frameCount;
+				items[slot] = 0 - Time.frameCount;
 			}
-			num--;
+			slot--;
 		}
 	}
 
-	public virtual void use(int num)
+	public virtual void use(int slot)
 	{
 		// Kinds are 1 rocket, 2 field, 3 block and 4 wind. Any other value returns without
 		// consuming the slot or resetting itemTime, so the automatic use of slot 0 runs again next
 		// frame.
-		int num2 = items[num];
+		int kind = items[slot];
 		GameObject original = null;
-		Transform transform = null;
+		Transform item = null;
 		Vector3 position = default(Vector3);
 		RaycastHit hitInfo = default(RaycastHit);
-		powPos = num;
+		powPos = slot;
 		powTime = 50.0;
-		if (num2 == 1)
+		if (kind == 1)
 		{
 			position = new Vector3(0f, 1.5f, 0f) + base.transform.position + base.transform.forward * 6f;
 			original = (GameObject)Resources.Load("Prefab/itemRocket");
-			transform = (Transform)UnityEngine.Object.Instantiate(original.transform, position, Quaternion.identity);
-			Vector3 eulerAngles = transform.transform.eulerAngles;
+			item = (Transform)UnityEngine.Object.Instantiate(original.transform, position, Quaternion.identity);
+			Vector3 eulerAngles = item.eulerAngles;
 			eulerAngles.y = base.transform.eulerAngles.y;
-			transform.transform.eulerAngles = eulerAngles;
-			transform.rigidbody.velocity = base.transform.forward * 80f + base.transform.up * 8f;
+			item.eulerAngles = eulerAngles;
+			item.rigidbody.velocity = base.transform.forward * 80f + base.transform.up * 8f;
 			// Random.Range with int arguments gives 0 to 9.
-			transform.rigidbody.angularVelocity = new Vector3(UnityEngine.Random.Range(0, 10), UnityEngine.Random.Range(0, 10), UnityEngine.Random.Range(0, 10));
+			item.rigidbody.angularVelocity = new Vector3(UnityEngine.Random.Range(0, 10), UnityEngine.Random.Range(0, 10), UnityEngine.Random.Range(0, 10));
 		}
-		else if (num2 == 2)
+		else if (kind == 2)
 		{
 			original = (GameObject)Resources.Load("Prefab/itemField");
-			transform = (Transform)UnityEngine.Object.Instantiate(original.transform, position, Quaternion.identity);
-			ItemField itemField = (ItemField)transform.GetComponent("ItemField");
+			item = (Transform)UnityEngine.Object.Instantiate(original.transform, position, Quaternion.identity);
+			ItemField itemField = (ItemField)item.GetComponent("ItemField");
 			itemField.target = base.gameObject;
 		}
-		else if (num2 == 3)
+		else if (kind == 3)
 		{
 			position = new Vector3(0f, 1f, 0f) + base.transform.position - base.transform.forward * 6f;
 			if (Physics.Raycast(position, -Vector3.up, out hitInfo))
@@ -308,19 +308,19 @@ public class KartPlayerControl : MonoBehaviour
 				return;
 			}
 			original = (GameObject)Resources.Load("Prefab/itemBlock");
-			transform = (Transform)UnityEngine.Object.Instantiate(original.transform, position, Quaternion.identity);
-			Vector3 eulerAngles2 = transform.transform.eulerAngles;
+			item = (Transform)UnityEngine.Object.Instantiate(original.transform, position, Quaternion.identity);
+			Vector3 eulerAngles2 = item.eulerAngles;
 			eulerAngles2.y = base.transform.eulerAngles.y;
-			transform.transform.eulerAngles = eulerAngles2;
+			item.eulerAngles = eulerAngles2;
 		}
 		else
 		{
-			if (num2 != 4)
+			if (kind != 4)
 			{
 				return;
 			}
 			original = (GameObject)Resources.Load("Prefab/effectWind");
-			transform = (Transform)UnityEngine.Object.Instantiate(original.transform, base.transform.position + base.transform.forward * 5f, base.transform.rotation);
+			item = (Transform)UnityEngine.Object.Instantiate(original.transform, base.transform.position + base.transform.forward * 5f, base.transform.rotation);
 			if (Physics.Raycast(base.transform.position, base.transform.forward, out hitInfo, 10f))
 			{
 				rigidbody.velocity = 20f * base.transform.forward;
@@ -332,18 +332,18 @@ public class KartPlayerControl : MonoBehaviour
 		}
 		// The used slot is removed by shifting later slots left, and the last slot always becomes
 		// a block.
-		int num3 = num;
-		while (num3 < items.Length)
+		int i = slot;
+		while (i < items.Length)
 		{
-			if (num3 < items.Length - 1)
+			if (i < items.Length - 1)
 			{
-				items[num3] = items[num3 + 1];
+				items[i] = items[i + 1];
 			}
 			else
 			{
-				items[num3] = 3;
+				items[i] = 3;
 			}
-			num3++;
+			i++;
 		}
 		itemTime = 0.0;
 		cooldown = 50.0;
@@ -372,12 +372,11 @@ public class KartPlayerControl : MonoBehaviour
 		GUI.EndGroup();
 		for (int i = 0; i < items.Length; i++)
 		{
-			double num = default(double);
 			// Rolling slots cycle the four icons every 5 frames. At 23 frames in, 23/5 is 4 and
 			// 4%4 is 0.
-			num = ((items[i] >= 0) ? (items[i] - 1) : (Mathf.Floor((Time.frameCount + items[i]) / 5) % 4));
+			double icon = ((items[i] >= 0) ? (items[i] - 1) : (Mathf.Floor((Time.frameCount + items[i]) / 5) % 4));
 			GUI.BeginGroup((Rect)itemsRect[i]);
-			GUI.DrawTexture(new Rect((float)(num * -96.0), itemsIsTouched[i] ? ((0 - texRightItem.height) / 2) : 0, texRightItem.width, texRightItem.height), texRightItem);
+			GUI.DrawTexture(new Rect((float)(icon * -96.0), itemsIsTouched[i] ? ((0 - texRightItem.height) / 2) : 0, texRightItem.width, texRightItem.height), texRightItem);
 			GUI.EndGroup();
 		}
 		if (powTime > 0.0)

@@ -4,7 +4,7 @@ using UnityEngine;
 public class OpeningButtons : MonoBehaviour{
 	private Vector3 posOri;
 	private Quaternion angOri;
-	private bool mouseBol;
+	private bool isTouched;
 	public OpeningScript main;
 	/// <summary>
 	/// -1 means no finger is pressing this button.
@@ -33,7 +33,7 @@ public class OpeningButtons : MonoBehaviour{
 		Touch[] touches = Input.touches;
 		int length = touches.Length;
 		// A touch that misses lets go of the button only when it is the finger that pressed it,
-		// while mouseBol stays true if any touch hit.
+		// while isTouched stays true if any touch hit.
 		while (i < length){
 			Touch touch = touches[i];
 			Ray ray = Camera.main.ScreenPointToRay(new Vector3(touch.position.x, touch.position.y, 0f));
@@ -42,7 +42,7 @@ public class OpeningButtons : MonoBehaviour{
 			if(isHit){
 				if(hit.transform == transform){
 					this.touchID = touch.fingerId;
-					mouseBol = true;
+					isTouched = true;
 				}else if(touch.fingerId == this.touchID){
 					this.touchID = -1;
 				}
@@ -51,8 +51,8 @@ public class OpeningButtons : MonoBehaviour{
 			}
 			i = i+1;
 		}
-		if(mouseBol){
-			mouseBol = false;
+		if(isTouched){
+			isTouched = false;
 			// Pressed: eases 30% of the way per frame toward 1.2 units back and a small turn on
 			// the raw quaternion y.
 			float z = this.getClose(transform.position.z, posOri.z+1.2f, 0.3f);
