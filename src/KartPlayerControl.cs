@@ -383,7 +383,7 @@ public class KartPlayerControl : MonoBehaviour
 		{
 			// powTime counts OnGUI calls, which can happen several times per frame.
 			powTime -= 1.0;
-			GUI.DrawTexture(new Rect((float)(sw - 96.0 * (3.0 - powPos) - 20.0), (float)(sh - texPow.height), texPow.width, texPow.height), texPow);
+			GUI.DrawTexture(new Rect((float)(sw - 96.0 * (items.Length - powPos) - 20.0), (float)(sh - texPow.height), texPow.width, texPow.height), texPow);
 		}
 		if (isGameOver != -1)
 		{
